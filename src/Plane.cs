@@ -1,0 +1,11 @@
+namespace RunnuR
+{
+    public enum plane
+    {
+        zero,
+        one,
+        two,
+        three,
+        four,
+    }
+}

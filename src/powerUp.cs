@@ -1,0 +1,8 @@
+namespace RunnuR
+{
+    public enum powerup
+    {
+        red,
+        green
+    }
+}

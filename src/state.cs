@@ -1,0 +1,9 @@
+namespace RunnuR
+{
+    public enum state
+    {
+        black,
+        white,
+        grey,
+    }
+}
