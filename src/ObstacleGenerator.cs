@@ -17,7 +17,7 @@ namespace RunnuR
 
         bool make;
 
-        bool triggered;
+        public bool triggered;
 
         public ObstacleGenerator()
         {

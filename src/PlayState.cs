@@ -409,7 +409,7 @@ namespace RunnuR
         /// <summary>
         /// Final score label is set again every tick while entering initials.
         /// </summary>
-        private void UpdateNameEntry(GamePadSupport.GamePadStruct input)
+        private void UpdateNameEntry(XNACS1Lib.XNACS1Lib.GamePadSupport.GamePadStruct input)
         {
             finalScoreTextbox.Visible = true;
             finalScoreTextbox.AddToAutoDrawSet();

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.ServiceModel;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
@@ -47,7 +48,7 @@ namespace RunnuR.HighScore
                                               };
 
 
-            var address = new EndpointAddress("http://scores.example/runnurscore/");
+            var address = new EndpointAddress(ConfigurationManager.AppSettings["ScoreServiceAddress"]);
             return new RunnuRScoreServiceClient(binding, address)
             {
                 Endpoint =

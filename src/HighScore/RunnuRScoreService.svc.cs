@@ -15,7 +15,7 @@ namespace RunnuR.HighScore
         /// </summary>
         [OperationContract(AsyncPattern = true)]
         [WebInvoke(Method = "POST", BodyStyle = WebMessageBodyStyle.Bare, RequestFormat = WebMessageFormat.Json, UriTemplate = "")]
-        IAsyncResult BeginAdd(RunnuR.HighScore.ScoreEntry newScore, AsyncCallback callback, object state);
+        IAsyncResult BeginAdd(RunnuR.HighScore.HighScore.ScoreEntry newScore, AsyncCallback callback, object state);
         void EndAdd(IAsyncResult asyncResult);
 
         /// <summary>
@@ -24,6 +24,6 @@ namespace RunnuR.HighScore
         [OperationContract(AsyncPattern = true)]
         [WebGet(BodyStyle = WebMessageBodyStyle.Bare, ResponseFormat = WebMessageFormat.Json, UriTemplate = "")]
         IAsyncResult BeginGet(AsyncCallback callback, object state);
-        RunnuR.HighScore.ScoreEntry[] EndGet(IAsyncResult asyncResult);
+        RunnuR.HighScore.HighScore.ScoreEntry[] EndGet(IAsyncResult asyncResult);
     }
 }
