@@ -9,7 +9,7 @@ namespace RunnuR
     public class RandomLayer : Layer
     {
         /// <summary>
-        /// The most columns before the next obstacle.
+        /// Bound of the random gap, in columns, before the next obstacle; RandomInt stays below it.
         /// </summary>
         private const int kMaxObstacleGap = 30;
 

@@ -18,6 +18,7 @@ namespace XNACS1Lib
         private readonly HashSet<Keys> keysSeen = new HashSet<Keys>();
         private readonly Dictionary<string, Image> textures = new Dictionary<string, Image>();
         private readonly Font labelFont = new Font(FontFamily.GenericSansSerif, 12f);
+        private readonly StringFormat centered = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
 
         public GameWindow(XNACS1Base game)
         {
@@ -36,12 +37,6 @@ namespace XNACS1Lib
             };
             FormClosed += delegate { timer.Stop(); };
             timer.Start();
-        }
-
-        protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
-        {
-            // The arrow keys and Escape reach OnKeyDown instead of moving focus or closing.
-            return false;
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -90,7 +85,6 @@ namespace XNACS1Lib
             }
 
             float scale = ClientSize.Width / world.WorldDimension.X;
-            StringFormat centered = new StringFormat { Alignment = StringAlignment.Center, LineAlignment = StringAlignment.Center };
             foreach (XNACS1Rectangle primitive in XNACS1Rectangle.AutoDrawSetSnapshot())
             {
                 if (!primitive.Visible)
