@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Runtime.Serialization;
@@ -12,6 +13,7 @@ namespace RunnuR.HighScore
     {
         private const int kNumEntries = 10;
         private const string kFileName = "HighScores.json";
+        private static readonly string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, kFileName);
         private static readonly DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<ScoreEntry>));
 
         public static HighScore Instance { get; private set; }
@@ -101,9 +103,9 @@ namespace RunnuR.HighScore
         public static void Read()
         {
             Instance = new HighScore { ScoreList = new List<ScoreEntry>() };
-            if (File.Exists(kFileName))
+            if (File.Exists(path))
             {
-                using (FileStream file = File.OpenRead(kFileName))
+                using (FileStream file = File.OpenRead(path))
                 {
                     Instance.ScoreList = (List<ScoreEntry>)serializer.ReadObject(file);
                 }
@@ -138,7 +140,7 @@ namespace RunnuR.HighScore
             {
                 ScoreList.RemoveAt(kNumEntries);
             }
-            using (FileStream file = File.Create(kFileName))
+            using (FileStream file = File.Create(path))
             {
                 serializer.WriteObject(file, ScoreList);
             }

@@ -11,8 +11,8 @@ using Xunit;
 namespace RunnuR.Tests
 {
     /// <summary>
-    /// Each test starts a new GameLoop on an empty draw set, in a folder of its own for the local
-    /// score table, and drives it tick by tick with the keys that the window would pass.
+    /// Each test starts a new GameLoop on an empty draw set, without a local score table, and
+    /// drives it tick by tick with the keys that the window would pass.
     /// </summary>
     public abstract class GameTest
     {
@@ -21,9 +21,7 @@ namespace RunnuR.Tests
 
         protected GameTest()
         {
-            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
-            Directory.CreateDirectory(folder);
-            Directory.SetCurrentDirectory(folder);
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "HighScores.json"));
             foreach (XNACS1Rectangle primitive in XNACS1Rectangle.AutoDrawSetSnapshot())
             {
                 primitive.RemoveFromAutoDrawSet();
