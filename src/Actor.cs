@@ -84,7 +84,7 @@ namespace RunnuR
            {
                VelocityY = MathHelper.Clamp(
                        VelocityY += jumpspeed.Y * 0.1f * Math.Sign(NormalDirection.Y),
-                       -20 * Math.Sign(NormalDirection.Y), 20 * Math.Sign(NormalDirection.Y));
+                       -20, 20);
            }
 
            //HANDLE JUMPING

@@ -74,6 +74,11 @@ namespace RunnuR.Tests
             Assert.Equal(Actor.colorState.WHITE, top.state);
             Assert.Equal(Actor.colorState.BLACK, bot.state);
             Assert.Equal(1, Count("Cue: Swap"));
+
+            // Held A speeds a flipped runner away from its ground too.
+            bot.VelocityY = -1;
+            Tick(Keys.A);
+            Assert.True(bot.VelocityY < 0, bot.VelocityY + " for the bottom runner");
         }
 
         [Theory]
