@@ -1,7 +1,6 @@
 using XNACS1Lib;              // for now, XNACS1Lib orginazation is simple
 using Microsoft.Xna.Framework;
 using System;
-using System.Security.Cryptography.X509Certificates;
 using Microsoft.Xna.Framework.Input;
 
 namespace RunnuR
@@ -83,7 +82,7 @@ namespace RunnuR
                VelocityY*Math.Sign(NormalDirection.Y) > 0)
            {
                VelocityY = MathHelper.Clamp(
-                       VelocityY += jumpspeed.Y * 0.1f * Math.Sign(NormalDirection.Y),
+                       VelocityY + jumpspeed.Y * 0.1f * Math.Sign(NormalDirection.Y),
                        -20, 20);
            }
 
