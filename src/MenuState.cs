@@ -31,7 +31,7 @@ namespace RunnuR
         public MenuState()
         {
             triggered = false;
-            XNACS1Base.World.SetWorldCoordinate(new Vector2(PlayState.WORLD_LLC.X, PlayState.WORLD_LLC.Y), PlayState.WORLD_SIZE.X);
+            XNACS1Base.World.SetWorldCoordinate(PlayState.WORLD_LLC, PlayState.WORLD_SIZE.X);
 
         }
         /// <summary>

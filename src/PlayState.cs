@@ -163,7 +163,7 @@ namespace RunnuR
             }
             HideNameEntry();
             HideDeathScoreBoard();
-            XNACS1Base.World.SetWorldCoordinate(new Vector2(WORLD_LLC.X, WORLD_LLC.Y), WORLD_SIZE.X);
+            XNACS1Base.World.SetWorldCoordinate(WORLD_LLC, WORLD_SIZE.X);
             XNACS1Base.World.SetBackgroundTexture("background");
             vars.score = 0;
 
