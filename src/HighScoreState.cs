@@ -98,19 +98,13 @@ namespace RunnuR
             this._globalScoreRect.CenterX = 2 * columnWidth + 75f;
             this._globalScoreRect.CenterY = _scoreListRect.CenterY = (XNACS1Base.World.WorldMax.Y + XNACS1Base.World.WorldMin.Y) / 2;
 
-            this._serviceClient =
-            RunnuR.HighScore.RunnuRScoreServiceClient.Create();
-            this._reqState =
- this._serviceClient.BeginGet(
- new System.AsyncCallback(
- this._serviceClient.ScoreCallback), null);
+            this._serviceClient = RunnuR.HighScore.RunnuRScoreServiceClient.Create();
+            this._reqState = this._serviceClient.BeginGet(this._serviceClient.ScoreCallback, null);
 
-            _spinner =
-                new Spinner(this._globalScoreRect.Center + new Vector2(0.0f, 0.0f));
-                                            // If the request finished during BeginGet, the
-                                            // callback is run here directly and no spinner is
-                                            // needed.
-                                            if (_reqState.CompletedSynchronously)
+            _spinner = new Spinner(this._globalScoreRect.Center);
+            // If the request finished during BeginGet, the callback is run here directly and no
+            // spinner is needed.
+            if (_reqState.CompletedSynchronously)
             {
                 RemoveSpinner();
                 this._serviceClient.ScoreCallback(_reqState);
@@ -138,8 +132,7 @@ namespace RunnuR
                     _scores += string.Format("{0}\n", scoreList.Current);
                 }
 
-                _scoreListRect.Label =
-                    _scores;
+                _scoreListRect.Label = _scores;
             }
 
             // Online scores are shown once and then cleared, so the label is not rebuilt on every
@@ -158,8 +151,7 @@ namespace RunnuR
                 RunnuR.HighScore.RunnuRScoreServiceClient.ReadyState.Error)
             {
                 RemoveSpinner();
-                this._globalScoreRect.Label =
-                    "Problem retrieving scores";
+                this._globalScoreRect.Label = "Problem retrieving scores";
             }
             else if (this._spinner != null)
             {
