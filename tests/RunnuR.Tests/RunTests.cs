@@ -55,13 +55,19 @@ namespace RunnuR.Tests
         [Fact]
         public void AJumpsHigherWhileHeldAndXSwapsColours()
         {
+            // All of it runs before the 85th tick of the run, so no obstacle can reach the runners.
             StartRun();
             Actor top = Runner(1), bot = Runner(-1);
+            Tap(Keys.X);
+            Assert.Equal(Actor.colorState.WHITE, top.state);
+            Assert.Equal(Actor.colorState.BLACK, bot.state);
+            Assert.Equal(1, Count("Cue: Swap"));
+
             float ground = top.CenterY;
             Tick(Keys.A);
             float tapPeak = Peak();
             Assert.Equal(1, Count("Cue: Jump"));
-            Idle(40);
+            Idle(10);
             Assert.Equal(ground, top.CenterY, 4);
             Assert.Equal(Actor.moveState.RUNNING, top.mRunState);
 
@@ -69,11 +75,6 @@ namespace RunnuR.Tests
             float heldPeak = Peak(Keys.A);
             Assert.True(heldPeak > tapPeak + 5, heldPeak + " after holding A, " + tapPeak + " after a tap");
             Assert.Equal(2, Count("Cue: Jump"));
-
-            Tap(Keys.X);
-            Assert.Equal(Actor.colorState.WHITE, top.state);
-            Assert.Equal(Actor.colorState.BLACK, bot.state);
-            Assert.Equal(1, Count("Cue: Swap"));
 
             // Held A speeds a flipped runner away from its ground too.
             bot.VelocityY = -1;
