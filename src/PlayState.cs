@@ -288,7 +288,7 @@ namespace RunnuR
 
             // A score qualifies when it reaches the table minimum or when the table has fewer than
             // 10 entries.
-            if (vars.score >= HighScore.HighScore.Instance.MinScore || HighScore.HighScore.Instance.ScoreList.Count < 10)
+            if (vars.score >= HighScore.HighScore.Instance.MinScore || HighScore.HighScore.Instance.ScoreList.Count < HighScore.HighScore.kNumEntries)
             {
                 changeState(state.NAME_ENTRY);
             }
@@ -357,8 +357,6 @@ namespace RunnuR
         /// </summary>
         private void NameEntryConstruct()
         {
-            const float kScoreLineWidth = 50;
-
             finalScoreTextbox = new XNACS1Rectangle(new Vector2(kScoreLineWidth, 0), 30, 2)
                 {
                     Color = Color.Transparent,
@@ -547,7 +545,7 @@ namespace RunnuR
         /// </summary>
         private void DeathScoreBoardConstruct()
         {
-            for (int i = 0; i < 10; ++i)
+            for (int i = 0; i < HighScore.HighScore.kNumEntries; ++i)
             {
                 var row = new XNACS1Rectangle(Vector2.Zero, kScoreLineWidth, 4 * kScoreLineHeight)
                 {
@@ -557,7 +555,7 @@ namespace RunnuR
                 _sbRows.Add(row);
             }
 
-            for (int i = 0; i < 20; ++i)
+            for (int i = 0; i < RunnuRScoreServiceClient.kNumNetEntries; ++i)
             {
                 var row = new XNACS1Rectangle(Vector2.Zero, kScoreLineWidth, 4 * kScoreLineHeight)
                 {
@@ -585,8 +583,8 @@ namespace RunnuR
             Vector2 scoreBoardPos = (XNACS1Base.World.WorldMax + XNACS1Base.World.WorldMin) / 2;
             // With a new table entry only the 10 score rows are shown; otherwise the extra row for
             // the player's own score is shown too.
-            int numEntries = latestScore.HasValue ? 10 : _sbRows.Count;
-            scoreBoardPos.Y += kScoreLineHeight * 10 / 2;
+            int numEntries = latestScore.HasValue ? HighScore.HighScore.kNumEntries : _sbRows.Count;
+            scoreBoardPos.Y += kScoreLineHeight * HighScore.HighScore.kNumEntries / 2;
             Vector2 indent = new Vector2(0, kScoreLineHeight);
 
             for (int i = 0; i < numEntries; ++i)

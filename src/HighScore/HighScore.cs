@@ -11,7 +11,7 @@ namespace RunnuR.HighScore
     /// </summary>
     public class HighScore
     {
-        private const int kNumEntries = 10;
+        public const int kNumEntries = 10;
         private const string kFileName = "HighScores.json";
         private static readonly string path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, kFileName);
         private static readonly DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(List<ScoreEntry>));
