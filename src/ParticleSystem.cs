@@ -18,10 +18,9 @@ namespace RunnuR
         
         public void Update()
         {
-            int count = mAllParticles.Count;
             // Iterating backwards lets RemoveAt run inside the loop without skipping the element
             // that shifts into the freed slot.
-            for (int i = count - 1; i >= 0; i--)
+            for (int i = mAllParticles.Count - 1; i >= 0; i--)
             {
                 ExplosionParticle p = mAllParticles[i];
                 if (p.Update())
@@ -61,12 +60,12 @@ namespace RunnuR
             float tanHalfAngle = (float)Math.Tan(halfAngle);
             for (int i = 0; i < n; i++)
             {
-                float tmp = XNACS1Lib.XNACS1Base.RandomFloat();
-                float halfDist = tanHalfAngle * tmp;
+                float forward = XNACS1Lib.XNACS1Base.RandomFloat();
+                float halfDist = tanHalfAngle * forward;
                 float leftDist = XNACS1Lib.XNACS1Base.RandomFloat(-halfDist, halfDist);
-                // The forward share tmp scales the sideways range too, so every direction stays
+                // The forward share scales the sideways range too, so every direction stays
                 // inside the cone before normalizing to unit length.
-                vel = leftDist * left + tmp * dir;
+                vel = leftDist * left + forward * dir;
                 vel.Normalize();
                 ExplosionParticle p = new ExplosionParticle(pos, vel, XNACS1Lib.XNACS1Base.RandomFloat(0.5f, 1.5f));
                 mAllParticles.Add(p);
