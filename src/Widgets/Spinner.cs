@@ -57,7 +57,7 @@ namespace RunnuR.Widgets
             this._whiteSquare2.RotateAngle += 1.44f;
             this._blackSquare3.RotateAngle += -0.8f;
 
-                                    // fixed size with modifications
+            // fixed size with modifications
             var dif1 = _blackSquare.RotateAngle - _whiteSquare.RotateAngle;
             // Scales each square by the angle between it and the outer square, using the angle
             // difference folded into 90° periods; at 0° the factor is cos(45°-45°)=1, at 45° it is
@@ -65,7 +65,7 @@ namespace RunnuR.Widgets
             var w1 = 2.25 * Math.Cos(Math.Abs(45 - (dif1 - Math.Floor(dif1/ 90) * 90))*Math.PI/180-Math.PI/4);
             _whiteSquare.Width = _whiteSquare.Height = (float)w1;
 
-                                    // decreasing size
+            // decreasing size
             var dif2 = _whiteSquare.RotateAngle - _blackSquare2.RotateAngle;
             // Each further square also takes 0.9 of the previous size, so the nest shrinks toward
             // the middle.
